@@ -1,0 +1,165 @@
+using System.Collections.ObjectModel;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using Asistencia.Models;
+using Asistencia.Services;
+
+namespace Asistencia.ViewModels;
+
+public partial class AsistenciaViewModel : ObservableObject
+{
+    private readonly AsistenciaService _asistenciaService;
+    private readonly AuthService _authService;
+    private readonly MainWindowViewModel _mainVm;
+    private readonly CursoAbierto _curso;
+
+    [ObservableProperty] private string _nombreCurso = string.Empty;
+    [ObservableProperty] private string _infoCurso = string.Empty;
+    [ObservableProperty] private bool _enSesion;
+    [ObservableProperty] private int _totalAlumnos;
+    [ObservableProperty] private int _presentes;
+    [ObservableProperty] private int _tardanzas;
+    [ObservableProperty] private int _ausentes;
+
+    public ObservableCollection<AlumnoAsistenciaViewModel> Alumnos { get; } = new();
+
+    public AsistenciaViewModel(AsistenciaService asistenciaService, AuthService authService, CursoAbierto curso, MainWindowViewModel mainVm)
+    {
+        _asistenciaService = asistenciaService;
+        _authService = authService;
+        _mainVm = mainVm;
+        _curso = curso;
+
+        NombreCurso = curso.Curso?.NombreCurso ?? "Curso";
+        InfoCurso = $"{curso.Sala} | {curso.Sede} | {curso.HoraInicio} - {curso.HoraFin}";
+
+        // Fire-and-forget: the constructor returns before the list loads, and any exception from
+        // InitAsync is not observed here.
+        _ = InitAsync();
+    }
+
+    private async Task InitAsync()
+    {
+        var sesion = await _asistenciaService.BuscarSesionActivaAsync(_curso.IdCursoAbierto);
+        EnSesion = sesion != null;
+
+        var alumnos = await _asistenciaService.ObtenerAlumnosAsync(_curso.IdCursoAbierto);
+        var asistencias = await _asistenciaService.ObtenerAsistenciaAlumnosAsync(_curso.IdCursoAbierto);
+
+        // Clear before filling so a second load does not duplicate rows.
+        Alumnos.Clear();
+        foreach (var alumno in alumnos)
+        {
+            // Students with no saved record start as type 3, which ActualizarContadores counts as
+            // absent.
+            int tipo = asistencias.TryGetValue(alumno.IdDetalleContrato, out var t) ? t : 3;
+            Alumnos.Add(new AlumnoAsistenciaViewModel(alumno, tipo));
+        }
+
+        TotalAlumnos = Alumnos.Count;
+        ActualizarContadores();
+
+        MensajeEstado = EnSesion ? "Sesion en curso - Puede registrar asistencia" : "Inicie la sesion para registrar asistencia";
+    }
+
+    [ObservableProperty] private string _mensajeEstado = string.Empty;
+
+    [RelayCommand]
+    private async Task IniciarSesionAsync()
+    {
+        if (_authService.CurrentUser == null) return;
+        await _asistenciaService.IniciarSesionAsync(_curso.IdCursoAbierto, _authService.CurrentUser.RutPasaporte);
+        EnSesion = true;
+        MensajeEstado = "Sesion iniciada - Registre la asistencia de los alumnos";
+    }
+
+    [RelayCommand]
+    private async Task FinalizarSesionAsync()
+    {
+        // The active session is looked up again here rather than cached, so ending works even
+        // after a restart.
+        var sesion = await _asistenciaService.BuscarSesionActivaAsync(_curso.IdCursoAbierto);
+        if (sesion != null)
+        {
+            await _asistenciaService.FinalizarSesionAsync(sesion.Id);
+        }
+        // EnSesion goes false even when no active session was found.
+        EnSesion = false;
+        MensajeEstado = "Sesion finalizada";
+    }
+
+    [RelayCommand]
+    private async Task MarcarAlumnoAsync(AlumnoAsistenciaViewModel alumno)
+    {
+        // Marking is ignored outside an active session, so attendance is only saved while EnSesion
+        // is true.
+        if (alumno == null || !EnSesion) return;
+        // The new type is set in memory before saving; if the save throws, the row keeps the new
+        // type and the counters are not refreshed.
+        alumno.CiclarTipoAsistencia();
+        await _asistenciaService.GuardarAsistenciaAlumnoAsync(alumno.IdDetalleContrato, alumno.TipoAsistencia);
+        ActualizarContadores();
+    }
+
+    [RelayCommand]
+    private void Volver()
+    {
+        _mainVm.NavigateToDashboard();
+    }
+
+    /// <summary>
+    /// Recounts every row on each call; types outside 1 to 3 fall in none of the three counts, so
+    /// the sums may be less than TotalAlumnos.
+    /// </summary>
+    private void ActualizarContadores()
+    {
+        Presentes = Alumnos.Count(a => a.TipoAsistencia == 1);
+        Tardanzas = Alumnos.Count(a => a.TipoAsistencia == 2);
+        Ausentes = Alumnos.Count(a => a.TipoAsistencia == 3);
+    }
+}
+
+public partial class AlumnoAsistenciaViewModel : ObservableObject
+{
+    public int IdDetalleContrato { get; }
+    public string NombreCompleto { get; }
+
+    [ObservableProperty] private int _tipoAsistencia;
+    [ObservableProperty] private string _tipoAsistenciaTexto;
+    [ObservableProperty] private string _tipoAsistenciaColor;
+
+    public AlumnoAsistenciaViewModel(DetalleContrato alumno, int tipoInicial)
+    {
+        IdDetalleContrato = alumno.IdDetalleContrato;
+        NombreCompleto = alumno.NombreCompleto;
+        TipoAsistencia = tipoInicial;
+        ActualizarDisplay();
+    }
+
+    /// <summary>
+    /// Any value other than 1 or 2 moves to 1, so an unknown type re-enters the cycle as present.
+    /// </summary>
+    public void CiclarTipoAsistencia()
+    {
+        // Ciclar: Ausente -> Presente -> Tardanza -> Ausente
+        TipoAsistencia = TipoAsistencia switch
+        {
+            1 => 2,
+            2 => 3,
+            _ => 1
+        };
+        ActualizarDisplay();
+    }
+
+    private void ActualizarDisplay()
+    {
+        TipoAsistenciaTexto = Models.TipoAsistencia.Nombre(TipoAsistencia);
+        // Same mapping as the cycle: 1 green, 2 amber, anything else red.
+        TipoAsistenciaColor = TipoAsistencia switch
+        {
+            1 => "#28A745",
+            2 => "#FFC107",
+            _ => "#DC3545"
+        };
+    }
+}
