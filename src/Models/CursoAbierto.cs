@@ -27,4 +27,8 @@ public class CursoAbierto
     public string ProfesorRun { get; set; } = string.Empty;
 
     public Curso? Curso { get; set; }
+
+    public string Periodo => $"{FechaInicio:dd/MM/yyyy} - {FechaTermino:dd/MM/yyyy}";
+
+    public string Horario => $"{HoraInicio} - {HoraFin}";
 }
