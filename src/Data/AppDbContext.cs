@@ -16,7 +16,8 @@ public class AppDbContext : DbContext
 
     public AppDbContext()
     {
-        var folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+        var folder = Environment.GetFolderPath(
+            Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
         var appFolder = Path.Combine(folder, "Asistencia");
         Directory.CreateDirectory(appFolder);
         DbPath = Path.Combine(appFolder, "asistencia.db");
