@@ -25,6 +25,12 @@ public partial class LoginViewModel : ObservableObject
     [ObservableProperty]
     private bool _isLoading;
 
+    [ObservableProperty]
+    private string _confirmarClave = string.Empty;
+
+    [ObservableProperty]
+    private bool _debeCrearClave;
+
     public LoginViewModel(AuthService authService, MainWindowViewModel mainVm)
     {
         _authService = authService;
@@ -50,8 +56,28 @@ public partial class LoginViewModel : ObservableObject
         {
             ErrorMessage = message;
             HasError = true;
+            // The service's message is the only sign that the teacher has no password yet.
+            DebeCrearClave = message == "Debe crear su contraseña primero";
         }
 
         IsLoading = false;
+    }
+
+    [RelayCommand]
+    private async Task CrearClaveAsync()
+    {
+        HasError = false;
+
+        var (success, message) = await _authService.CrearClaveAsync(Rut, Password, ConfirmarClave);
+
+        if (success)
+        {
+            await LoginAsync();
+        }
+        else
+        {
+            ErrorMessage = message;
+            HasError = true;
+        }
     }
 }

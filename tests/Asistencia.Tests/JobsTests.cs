@@ -20,6 +20,22 @@ public class JobsTests : BaseDeDatosTemporal
     }
 
     [Fact]
+    public async Task PrimeraClave_SeCreaEnElLoginYAbreElPanel()
+    {
+        var main = App.CrearMainWindowViewModel();
+        var login = await IngresarAsync(main, Rut, Clave);
+        Assert.Equal("Debe crear su contraseña primero", login.ErrorMessage);
+        Assert.True(login.DebeCrearClave);
+
+        login.ConfirmarClave = Clave;
+        await login.CrearClaveCommand.ExecuteAsync(null);
+
+        Assert.IsType<DashboardViewModel>(main.CurrentView).CerrarSesionCommand.Execute(null);
+        await IngresarAsync(main, Rut, Clave);
+        Assert.IsType<DashboardViewModel>(main.CurrentView);
+    }
+
+    [Fact]
     public async Task Login_ConClaveCorrecta_AbreElPanel()
     {
         var main = await IniciarConSesionAsync();

@@ -27,6 +27,28 @@ public class ReglasTests : BaseDeDatosTemporal
     }
 
     [Fact]
+    public async Task PrimeraClave_Rechazada_MuestraElMensajeDelServicio()
+    {
+        var main = App.CrearMainWindowViewModel();
+        var login = await IngresarAsync(main, Rut, "corta");
+
+        foreach (var (clave, confirmar, mensaje) in new[]
+                 {
+                     (" ", " ", "Ingrese una contraseña"),
+                     ("corta", "corta", "La contraseña debe tener al menos 6 caracteres"),
+                     (Clave, "secreta2", "Las contraseñas no coinciden")
+                 })
+        {
+            login.Password = clave;
+            login.ConfirmarClave = confirmar;
+            await login.CrearClaveCommand.ExecuteAsync(null);
+            Assert.True(login.HasError);
+            Assert.Equal(mensaje, login.ErrorMessage);
+            Assert.Same(login, main.CurrentView);
+        }
+    }
+
+    [Fact]
     public async Task Marcar_FueraDeSesion_SeIgnora()
     {
         var asistencia = AbrirCurso(await IniciarConSesionAsync());
