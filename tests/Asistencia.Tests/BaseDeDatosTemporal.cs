@@ -54,4 +54,10 @@ public abstract class BaseDeDatosTemporal : IDisposable
         dashboard.AbrirAsistenciaCommand.Execute(dashboard.Cursos[indice]);
         return Assert.IsType<AsistenciaViewModel>(main.CurrentView);
     }
+
+    protected static PerfilViewModel AbrirPerfil(MainWindowViewModel main)
+    {
+        Assert.IsType<DashboardViewModel>(main.CurrentView).AbrirPerfilCommand.Execute(null);
+        return Assert.IsType<PerfilViewModel>(main.CurrentView);
+    }
 }

@@ -110,12 +110,58 @@ public class JobsTests : BaseDeDatosTemporal
     }
 
     [Fact]
-    public async Task Volver_DesdeAsistencia_VuelveAlPanel()
+    public async Task Volver_DesdeAsistenciaYPerfil_VuelveAlPanel()
     {
         var main = await IniciarConSesionAsync();
 
         AbrirCurso(main).VolverCommand.Execute(null);
+        Assert.IsType<DashboardViewModel>(main.CurrentView);
 
+        AbrirPerfil(main).VolverCommand.Execute(null);
+        Assert.IsType<DashboardViewModel>(main.CurrentView);
+    }
+
+    [Fact]
+    public async Task Perfil_MuestraLosDatosDelProfesor()
+    {
+        var perfil = AbrirPerfil(await IniciarConSesionAsync());
+
+        Assert.Equal((Rut, "Juan Perez Gonzalez", "juan.perez@instituto.example", "+56912345678", "Calle Ejemplo 1234, Ciudad"),
+            (perfil.Rut, perfil.NombreCompleto, perfil.Email, perfil.Fono, perfil.Direccion));
+    }
+
+    [Fact]
+    public async Task Perfil_GuardaElEmailYRechazaUnoSinArroba()
+    {
+        var perfil = AbrirPerfil(await IniciarConSesionAsync());
+
+        perfil.Email = "juan@nuevo.example";
+        await perfil.GuardarEmailCommand.ExecuteAsync(null);
+        Assert.True(perfil.TieneExito);
+        using (var db = new AppDbContext())
+            Assert.Equal("juan@nuevo.example", db.Profesores.Single().Email);
+
+        perfil.Email = "sin-arroba";
+        await perfil.GuardarEmailCommand.ExecuteAsync(null);
+        Assert.Equal((false, true, "Ingrese un email válido"), (perfil.TieneExito, perfil.TieneError, perfil.MensajeError));
+        using (var db = new AppDbContext())
+            Assert.Equal("juan@nuevo.example", db.Profesores.Single().Email);
+    }
+
+    [Fact]
+    public async Task Perfil_CambiaLaClaveYLaNuevaIngresa()
+    {
+        var main = await IniciarConSesionAsync();
+        var perfil = AbrirPerfil(main);
+        perfil.ToggleCambioClaveCommand.Execute(null);
+
+        (perfil.ClaveActual, perfil.NuevaClave, perfil.ConfirmarClave) = (Clave, "nueva123", "nueva123");
+        await perfil.CambiarClaveCommand.ExecuteAsync(null);
+
+        Assert.Equal((true, "Contraseña cambiada exitosamente", false), (perfil.TieneExito, perfil.MensajeExito, perfil.MostrarCambioClave));
+        perfil.VolverCommand.Execute(null);
+        Assert.IsType<DashboardViewModel>(main.CurrentView).CerrarSesionCommand.Execute(null);
+        await IngresarAsync(main, Rut, "nueva123");
         Assert.IsType<DashboardViewModel>(main.CurrentView);
     }
 

@@ -49,6 +49,26 @@ public class ReglasTests : BaseDeDatosTemporal
     }
 
     [Fact]
+    public async Task CambiarClave_Rechazada_MuestraElMensajeDelServicio()
+    {
+        var perfil = AbrirPerfil(await IniciarConSesionAsync());
+        perfil.ToggleCambioClaveCommand.Execute(null);
+
+        foreach (var (actual, nueva, confirmar, mensaje) in new[]
+                 {
+                     ("", "nueva123", "nueva123", "Ingrese la contraseña actual"),
+                     (Clave, "corta", "corta", "La nueva contraseña debe tener al menos 6 caracteres"),
+                     (Clave, "nueva123", "nueva124", "Las contraseñas no coinciden"),
+                     ("otraclave", "nueva123", "nueva123", "La contraseña actual es incorrecta")
+                 })
+        {
+            (perfil.ClaveActual, perfil.NuevaClave, perfil.ConfirmarClave) = (actual, nueva, confirmar);
+            await perfil.CambiarClaveCommand.ExecuteAsync(null);
+            Assert.Equal((true, mensaje, true), (perfil.TieneError, perfil.MensajeError, perfil.MostrarCambioClave));
+        }
+    }
+
+    [Fact]
     public async Task Marcar_FueraDeSesion_SeIgnora()
     {
         var asistencia = AbrirCurso(await IniciarConSesionAsync());
