@@ -34,7 +34,8 @@ public abstract class BaseDeDatosTemporal : IDisposable
     protected static async Task<MainWindowViewModel> IniciarConSesionAsync()
     {
         var main = App.CrearMainWindowViewModel();
-        await new AuthService(new ProfesorRepository(new AppDbContext())).CrearClaveAsync(Rut, Clave, Clave);
+        using (var db = new AppDbContext())
+            await new AuthService(new ProfesorRepository(db)).CrearClaveAsync(Rut, Clave, Clave);
         await IngresarAsync(main, Rut, Clave);
         return main;
     }
@@ -48,10 +49,10 @@ public abstract class BaseDeDatosTemporal : IDisposable
         return login;
     }
 
-    protected static AsistenciaViewModel AbrirCurso(MainWindowViewModel main, int indice = 0)
+    protected static AsistenciaViewModel AbrirCurso(MainWindowViewModel main)
     {
         var dashboard = Assert.IsType<DashboardViewModel>(main.CurrentView);
-        dashboard.AbrirAsistenciaCommand.Execute(dashboard.Cursos[indice]);
+        dashboard.AbrirAsistenciaCommand.Execute(dashboard.Cursos[0]);
         return Assert.IsType<AsistenciaViewModel>(main.CurrentView);
     }
 
