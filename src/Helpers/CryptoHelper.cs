@@ -5,8 +5,32 @@ namespace Asistencia.Helpers;
 
 public static class CryptoHelper
 {
+    // Passwords saved before they were hashed are AES-encrypted with this key and IV; they are kept
+    // only to check such a password once, when AutenticarAsync replaces it with its hash.
     private static readonly byte[] Key = Encoding.UTF8.GetBytes("CHANGE_ME_16BYTE");
     private static readonly byte[] IV = new byte[16];
+    private const string PrefijoHash = "pbkdf2$";
+    private const int Iteraciones = 100_000;
+
+    /// <summary>One-way salted hash (PBKDF2-SHA512) in the form pbkdf2$salt$hash.</summary>
+    public static string Hashear(string texto)
+    {
+        var sal = RandomNumberGenerator.GetBytes(16);
+        var hash = Rfc2898DeriveBytes.Pbkdf2(texto, sal, Iteraciones, HashAlgorithmName.SHA512, 32);
+        return PrefijoHash + Convert.ToBase64String(sal) + "$" + Convert.ToBase64String(hash);
+    }
+
+    public static bool EsHash(string guardado) => guardado.StartsWith(PrefijoHash);
+
+    public static bool Verificar(string texto, string guardado)
+    {
+        if (!EsHash(guardado))
+            return Desencriptar(guardado) == texto;
+
+        var partes = guardado.Split('$');
+        var hash = Rfc2898DeriveBytes.Pbkdf2(texto, Convert.FromBase64String(partes[1]), Iteraciones, HashAlgorithmName.SHA512, 32);
+        return CryptographicOperations.FixedTimeEquals(hash, Convert.FromBase64String(partes[2]));
+    }
 
     public static string Encriptar(string texto)
     {

@@ -47,8 +47,8 @@ public class AuthService
         if (nuevaClave != confirmarClave)
             return (false, "Las contraseñas no coinciden");
 
-        var encrypted = CryptoHelper.Encriptar(nuevaClave);
-        var result = await _profesorRepo.ActualizarClaveAsync(rut, encrypted);
+        var hash = CryptoHelper.Hashear(nuevaClave);
+        var result = await _profesorRepo.ActualizarClaveAsync(rut, hash);
 
         return result 
             ? (true, "Contraseña creada exitosamente") 
@@ -92,8 +92,8 @@ public class AuthService
         if (authenticated == null)
             return (false, "La contraseña actual es incorrecta");
 
-        var encrypted = CryptoHelper.Encriptar(nuevaClave);
-        var result = await _profesorRepo.ActualizarClaveAsync(_currentUser.RutPasaporte, encrypted);
+        var hash = CryptoHelper.Hashear(nuevaClave);
+        var result = await _profesorRepo.ActualizarClaveAsync(_currentUser.RutPasaporte, hash);
 
         return result 
             ? (true, "Contraseña cambiada exitosamente") 

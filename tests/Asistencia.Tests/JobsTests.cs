@@ -1,4 +1,5 @@
 using Asistencia.Data;
+using Asistencia.Helpers;
 using Asistencia.ViewModels;
 
 namespace Asistencia.Tests;
@@ -29,6 +30,8 @@ public class JobsTests : BaseDeDatosTemporal
 
         login.ConfirmarClave = Clave;
         await login.CrearClaveCommand.ExecuteAsync(null);
+        using (var db = new AppDbContext())
+            Assert.NotEqual(CryptoHelper.Encriptar(Clave), db.Profesores.Single().Clave);
 
         Assert.IsType<DashboardViewModel>(main.CurrentView).CerrarSesionCommand.Execute(null);
         await IngresarAsync(main, Rut, Clave);
@@ -42,6 +45,18 @@ public class JobsTests : BaseDeDatosTemporal
 
         Assert.IsType<DashboardViewModel>(main.CurrentView);
         Assert.Equal("Juan Perez Gonzalez", main.UsuarioActual);
+
+        // A password saved encrypted, as it was before passwords were hashed, still logs in and is then replaced.
+        using (var db = new AppDbContext())
+        {
+            db.Profesores.Single().Clave = CryptoHelper.Encriptar(Clave);
+            db.SaveChanges();
+        }
+        var otra = App.CrearMainWindowViewModel();
+        await IngresarAsync(otra, Rut, Clave);
+        Assert.IsType<DashboardViewModel>(otra.CurrentView);
+        using (var db = new AppDbContext())
+            Assert.NotEqual(CryptoHelper.Encriptar(Clave), db.Profesores.Single().Clave);
     }
 
     [Fact]

@@ -50,7 +50,13 @@ public class ProfesorRepository
         if (profesor == null) return null;
         if (profesor.CrearClave) return null;
 
-        var claveDescifrada = CryptoHelper.Desencriptar(profesor.Clave);
-        return claveDescifrada == clave ? profesor : null;
+        if (!CryptoHelper.Verificar(clave, profesor.Clave)) return null;
+
+        if (!CryptoHelper.EsHash(profesor.Clave))
+        {
+            profesor.Clave = CryptoHelper.Hashear(clave);
+            await _context.SaveChangesAsync();
+        }
+        return profesor;
     }
 }
