@@ -40,27 +40,35 @@ public partial class LoginViewModel : ObservableObject
     [RelayCommand]
     private async Task LoginAsync()
     {
-        // IsLoading is reset only after the await returns; if LoginAsync throws, it stays true and
-        // HasError stays false.
         IsLoading = true;
         HasError = false;
 
-        var (success, message) = await _authService.LoginAsync(Rut, Password);
+        try
+        {
+            var (success, message) = await _authService.LoginAsync(Rut, Password);
 
-        if (success)
-        {
-            // On success this view model is replaced, so its fields are not cleared.
-            _mainVm.NavigateToDashboard();
+            if (success)
+            {
+                // On success this view model is replaced, so its fields are not cleared.
+                _mainVm.NavigateToDashboard();
+            }
+            else
+            {
+                ErrorMessage = message;
+                HasError = true;
+                // The service's message is the only sign that the teacher has no password yet.
+                DebeCrearClave = message == "Debe crear su contraseña primero";
+            }
         }
-        else
+        catch (Exception ex)
         {
-            ErrorMessage = message;
+            ErrorMessage = ex.GetBaseException().Message;
             HasError = true;
-            // The service's message is the only sign that the teacher has no password yet.
-            DebeCrearClave = message == "Debe crear su contraseña primero";
         }
-
-        IsLoading = false;
+        finally
+        {
+            IsLoading = false;
+        }
     }
 
     [RelayCommand]
