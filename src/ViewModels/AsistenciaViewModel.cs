@@ -33,33 +33,39 @@ public partial class AsistenciaViewModel : ObservableObject
         NombreCurso = curso.Curso?.NombreCurso ?? "Curso";
         InfoCurso = $"{curso.Sala} | {curso.Sede} | {curso.HoraInicio} - {curso.HoraFin}";
 
-        // Fire-and-forget: the constructor returns before the list loads, and any exception from
-        // InitAsync is not observed here.
+        // Fire-and-forget: the constructor returns before the list loads; InitAsync shows its own errors.
         _ = InitAsync();
     }
 
     private async Task InitAsync()
     {
-        var sesion = await _asistenciaService.BuscarSesionActivaAsync(_curso.IdCursoAbierto);
-        EnSesion = sesion != null;
-
-        var alumnos = await _asistenciaService.ObtenerAlumnosAsync(_curso.IdCursoAbierto);
-        var asistencias = await _asistenciaService.ObtenerAsistenciaAlumnosAsync(_curso.IdCursoAbierto);
-
-        // Clear before filling so a second load does not duplicate rows.
-        Alumnos.Clear();
-        foreach (var alumno in alumnos)
+        try
         {
-            // Students with no saved record start as type 3, which ActualizarContadores counts as
-            // absent.
-            int tipo = asistencias.TryGetValue(alumno.IdDetalleContrato, out var t) ? t : 3;
-            Alumnos.Add(new AlumnoAsistenciaViewModel(alumno, tipo));
+            var sesion = await _asistenciaService.BuscarSesionActivaAsync(_curso.IdCursoAbierto);
+            EnSesion = sesion != null;
+
+            var alumnos = await _asistenciaService.ObtenerAlumnosAsync(_curso.IdCursoAbierto);
+            var asistencias = await _asistenciaService.ObtenerAsistenciaAlumnosAsync(_curso.IdCursoAbierto);
+
+            // Clear before filling so a second load does not duplicate rows.
+            Alumnos.Clear();
+            foreach (var alumno in alumnos)
+            {
+                // Students with no saved record start as type 3, which ActualizarContadores counts as
+                // absent.
+                int tipo = asistencias.TryGetValue(alumno.IdDetalleContrato, out var t) ? t : 3;
+                Alumnos.Add(new AlumnoAsistenciaViewModel(alumno, tipo));
+            }
+
+            TotalAlumnos = Alumnos.Count;
+            ActualizarContadores();
+
+            MensajeEstado = EnSesion ? "Sesion en curso - Puede registrar asistencia" : "Inicie la sesion para registrar asistencia";
         }
-
-        TotalAlumnos = Alumnos.Count;
-        ActualizarContadores();
-
-        MensajeEstado = EnSesion ? "Sesion en curso - Puede registrar asistencia" : "Inicie la sesion para registrar asistencia";
+        catch (Exception ex)
+        {
+            MensajeEstado = ex.GetBaseException().Message;
+        }
     }
 
     [ObservableProperty] private string _mensajeEstado = string.Empty;
@@ -94,10 +100,20 @@ public partial class AsistenciaViewModel : ObservableObject
         // Marking is ignored outside an active session, so attendance is only saved while EnSesion
         // is true.
         if (alumno == null || !EnSesion) return;
-        // The new type is set in memory before saving; if the save throws, the row keeps the new
-        // type and the counters are not refreshed.
+        // The new type is set in memory before saving; if the save throws, the row goes back to the
+        // saved type.
+        var anterior = alumno.TipoAsistencia;
         alumno.CiclarTipoAsistencia();
-        await _asistenciaService.GuardarAsistenciaAlumnoAsync(alumno.IdDetalleContrato, alumno.TipoAsistencia);
+        try
+        {
+            await _asistenciaService.GuardarAsistenciaAlumnoAsync(alumno.IdDetalleContrato, alumno.TipoAsistencia);
+        }
+        catch (Exception ex)
+        {
+            alumno.TipoAsistencia = anterior;
+            alumno.ActualizarDisplay();
+            MensajeEstado = ex.GetBaseException().Message;
+        }
         ActualizarContadores();
     }
 
@@ -151,7 +167,7 @@ public partial class AlumnoAsistenciaViewModel : ObservableObject
         ActualizarDisplay();
     }
 
-    private void ActualizarDisplay()
+    public void ActualizarDisplay()
     {
         TipoAsistenciaTexto = Models.TipoAsistencia.Nombre(TipoAsistencia);
         // Same mapping as the cycle: 1 green, 2 amber, anything else red.

@@ -86,6 +86,16 @@ public class AsistenciaRepository
                 IdTipoAsistencia = tipoAsistencia
             });
         }
-        await _context.SaveChangesAsync();
+        try
+        {
+            await _context.SaveChangesAsync();
+        }
+        catch
+        {
+            // The context lives as long as the program: a mark that failed to save must not stay
+            // pending, to be written by the next save.
+            _context.ChangeTracker.Clear();
+            throw;
+        }
     }
 }
