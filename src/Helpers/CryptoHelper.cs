@@ -5,8 +5,8 @@ namespace Asistencia.Helpers;
 
 public static class CryptoHelper
 {
-    // Passwords saved before they were hashed are AES-encrypted with this key and IV; they are kept
-    // only to check such a password once, when AutenticarAsync replaces it with its hash.
+    // Passwords saved before they were hashed are AES-encrypted with this key and IV; the two are
+    // kept only to check such a password once, when AutenticarAsync replaces it with its hash.
     private static readonly byte[] Key = Encoding.UTF8.GetBytes("CHANGE_ME_16BYTE");
     private static readonly byte[] IV = new byte[16];
     private const string PrefijoHash = "pbkdf2$";

@@ -46,7 +46,8 @@ public class JobsTests : BaseDeDatosTemporal
         Assert.IsType<DashboardViewModel>(main.CurrentView);
         Assert.Equal("Juan Perez Gonzalez", main.UsuarioActual);
 
-        // A password saved encrypted, as it was before passwords were hashed, still logs in and is then replaced.
+        // A password saved encrypted, as before passwords were hashed, still logs in and is then
+        // replaced by its hash.
         using (var db = new AppDbContext())
         {
             db.Profesores.Single().Clave = CryptoHelper.Encriptar(Clave);
