@@ -11,7 +11,7 @@ public class AsistenciaAlumno
     public string Hora { get; set; } = string.Empty;
 
     /// <summary>1=Presente, 2=Tardanza, 3=Ausente (por defecto)</summary>
-    public int IdTipoAsistencia { get; set; } = 3;
+    public int IdTipoAsistencia { get; set; } = TipoAsistencia.Ausente;
 
     public DetalleContrato? DetalleContrato { get; set; }
 }

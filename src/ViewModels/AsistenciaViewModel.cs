@@ -51,9 +51,8 @@ public partial class AsistenciaViewModel : ObservableObject
             Alumnos.Clear();
             foreach (var alumno in alumnos)
             {
-                // Students with no saved record start as type 3, which ActualizarContadores counts as
-                // absent.
-                int tipo = asistencias.TryGetValue(alumno.IdDetalleContrato, out var t) ? t : 3;
+                // Students with no saved record start as absent.
+                int tipo = asistencias.TryGetValue(alumno.IdDetalleContrato, out var t) ? t : TipoAsistencia.Ausente;
                 Alumnos.Add(new AlumnoAsistenciaViewModel(alumno, tipo));
             }
 
@@ -124,14 +123,14 @@ public partial class AsistenciaViewModel : ObservableObject
     }
 
     /// <summary>
-    /// Recounts every row on each call; types outside 1 to 3 fall in none of the three counts, so
-    /// the sums may be less than TotalAlumnos.
+    /// Recounts every row on each call; an unknown type falls in none of the three counts, so the
+    /// sums may be less than TotalAlumnos.
     /// </summary>
     private void ActualizarContadores()
     {
-        Presentes = Alumnos.Count(a => a.TipoAsistencia == 1);
-        Tardanzas = Alumnos.Count(a => a.TipoAsistencia == 2);
-        Ausentes = Alumnos.Count(a => a.TipoAsistencia == 3);
+        Presentes = Alumnos.Count(a => a.TipoAsistencia == TipoAsistencia.Presente);
+        Tardanzas = Alumnos.Count(a => a.TipoAsistencia == TipoAsistencia.Tardanza);
+        Ausentes = Alumnos.Count(a => a.TipoAsistencia == TipoAsistencia.Ausente);
     }
 }
 
@@ -153,16 +152,16 @@ public partial class AlumnoAsistenciaViewModel : ObservableObject
     }
 
     /// <summary>
-    /// Any value other than 1 or 2 moves to 1, so an unknown type re-enters the cycle as present.
+    /// Any type other than present or late moves to present, so an unknown type re-enters the cycle.
     /// </summary>
     public void CiclarTipoAsistencia()
     {
         // Ciclar: Ausente -> Presente -> Tardanza -> Ausente
         TipoAsistencia = TipoAsistencia switch
         {
-            1 => 2,
-            2 => 3,
-            _ => 1
+            Models.TipoAsistencia.Presente => Models.TipoAsistencia.Tardanza,
+            Models.TipoAsistencia.Tardanza => Models.TipoAsistencia.Ausente,
+            _ => Models.TipoAsistencia.Presente
         };
         ActualizarDisplay();
     }
@@ -170,11 +169,11 @@ public partial class AlumnoAsistenciaViewModel : ObservableObject
     public void ActualizarDisplay()
     {
         TipoAsistenciaTexto = Models.TipoAsistencia.Nombre(TipoAsistencia);
-        // Same mapping as the cycle: 1 green, 2 amber, anything else red.
+        // Present green, late amber, anything else red.
         TipoAsistenciaColor = TipoAsistencia switch
         {
-            1 => "#28A745",
-            2 => "#FFC107",
+            Models.TipoAsistencia.Presente => "#28A745",
+            Models.TipoAsistencia.Tardanza => "#FFC107",
             _ => "#DC3545"
         };
     }
