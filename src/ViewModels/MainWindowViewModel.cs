@@ -42,11 +42,12 @@ public partial class MainWindowViewModel : ObservableObject
         CurrentViewTitle = "Asistencia";
         CurrentView = new AsistenciaViewModel(_asistenciaService, _authService, curso, this);
     }
+
     public void NavigateToPerfil()
-{
-    CurrentViewTitle = "Mi Perfil";
-    CurrentView = new PerfilViewModel(_authService, this);
-}
+    {
+        CurrentViewTitle = "Mi Perfil";
+        CurrentView = new PerfilViewModel(_authService, this);
+    }
 
     // Para binding desde vistas
     public string UsuarioActual => _authService.CurrentUser?.NombreCompleto ?? "";
