@@ -4,8 +4,8 @@ using Asistencia.ViewModels;
 
 namespace Asistencia.Tests;
 
-/// <summary>One test a job of the program, through MainWindowViewModel as App joins it.</summary>
-public class JobsTests : BaseDeDatosTemporal
+/// <summary>One test for each thing a teacher does in the program, through MainWindowViewModel as App joins it.</summary>
+public class FlujosTests : BaseDeDatosTemporal
 {
     [Fact]
     public void Inicio_AbreElLoginYCreaLaBaseConSusDatos()
