@@ -16,9 +16,11 @@ public static class CryptoHelper
     public static string Hashear(string texto)
     {
         var sal = RandomNumberGenerator.GetBytes(16);
-        var hash = Rfc2898DeriveBytes.Pbkdf2(texto, sal, Iteraciones, HashAlgorithmName.SHA512, 32);
-        return PrefijoHash + Convert.ToBase64String(sal) + "$" + Convert.ToBase64String(hash);
+        return PrefijoHash + Convert.ToBase64String(sal) + "$" + Convert.ToBase64String(DerivarHash(texto, sal));
     }
+
+    private static byte[] DerivarHash(string texto, byte[] sal) =>
+        Rfc2898DeriveBytes.Pbkdf2(texto, sal, Iteraciones, HashAlgorithmName.SHA512, 32);
 
     public static bool EsHash(string guardado) => guardado.StartsWith(PrefijoHash);
 
@@ -28,7 +30,7 @@ public static class CryptoHelper
             return Desencriptar(guardado) == texto;
 
         var partes = guardado.Split('$');
-        var hash = Rfc2898DeriveBytes.Pbkdf2(texto, Convert.FromBase64String(partes[1]), Iteraciones, HashAlgorithmName.SHA512, 32);
+        var hash = DerivarHash(texto, Convert.FromBase64String(partes[1]));
         return CryptographicOperations.FixedTimeEquals(hash, Convert.FromBase64String(partes[2]));
     }
 
